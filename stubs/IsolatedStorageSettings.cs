@@ -55,7 +55,6 @@ namespace System.IO.IsolatedStorage
                 // know to read them back.
                 Type[] knownTypes = m_Values.Values.Where(value => value != null).Select(value => value.GetType()).Distinct().ToArray();
                 writer.WriteLine(string.Join("|", knownTypes.Select(type => type.AssemblyQualifiedName)));
-                writer.Flush();
                 using (XmlWriter xml = XmlWriter.Create(writer))
                 {
                     new DataContractSerializer(typeof(Dictionary<string, object>), knownTypes).WriteObject(xml, m_Values);
