@@ -45,8 +45,7 @@ namespace Knight_Moves.Tests
             Assert.Equal(new[] { 20, 22, 8, 2 }, Constants.OrderChildrenAccordingToWarnsdorffRule(passage, children));
             Assert.Equal(new[] { 7, 18, 11 }, passage.Reverse());
 
-            int[] tour = { 0, 7, 4, 13, 24, 17, 20, 11, 18, 21, 10, 1, 8, 19, 22, 15, 6, 3, 14, 23, 16, 5, 12, 9 };
-            passage = Passage(tour);
+            passage = Passage(UserGameTests.FiveByFiveTour.Take(24).ToArray());
             Constants.FindOutTheNextLegalPositions(passage, out children);
             Assert.Equal(new[] { 2 }, Constants.OrderChildrenAccordingToWarnsdorffRule(passage, children));
         }

@@ -11,6 +11,11 @@ namespace Knight_Moves.Tests
     /// </summary>
     public class UserGameTests
     {
+        /// <summary>
+        /// A knight's tour of the 5x5 board from square 0.
+        /// </summary>
+        internal static readonly int[] FiveByFiveTour = { 0, 7, 4, 13, 24, 17, 20, 11, 18, 21, 10, 1, 8, 19, 22, 15, 6, 3, 14, 23, 16, 5, 12, 9, 2 };
+
         private readonly KnightMoveLogic m_KnightMovesLogic;
         private readonly List<ProgressReport> m_Reports = new List<ProgressReport>();
 
@@ -99,10 +104,9 @@ namespace Knight_Moves.Tests
         [Fact]
         public void GameEndsWhenNoMoveIsLeft()
         {
-            int[] tour = { 0, 7, 4, 13, 24, 17, 20, 11, 18, 21, 10, 1, 8, 19, 22, 15, 6, 3, 14, 23, 16, 5, 12, 9, 2 };
-            Tap(tour);
+            Tap(FiveByFiveTour);
 
-            Assert.Equal(tour, Passage(LastReport));
+            Assert.Equal(FiveByFiveTour, Passage(LastReport));
             Assert.Equal(Constants.SIZEOFBOARD(), LastReport.m_nStackKnightPassageSoFar.Count);
             Assert.Empty(LastReport.m_nStackChildren);
 
