@@ -18,6 +18,8 @@ namespace Knight_Moves
         private BackgroundWorker m_BackGroundWorkerThread = new BackgroundWorker();
         // Time Taken To Solve Puzzle.
         private DateTime m_StartTime;
+        // Reset Or Main Menu Asked For While The Search Was Running, Carried Out Once It Has Stopped.
+        private Action m_PendingAction = null;
 
         /// <summary>
         /// The constructor wires every worker handler once, so each later RunWorkerAsync reuses the
@@ -131,7 +133,10 @@ namespace Knight_Moves
             if (bWasForcedCancel == false)
                 this.NavigationService.Navigate(new Uri("//Views/StartPage.Xaml", UriKind.Relative));
             else
+            {
                 this.txtMessage.Text = Constants.THREAD_BUSY_MESSAGE;
+                m_PendingAction = () => btnMainMenu_Click(sender, e);
+            }
         }
 
         /// <summary>
@@ -224,6 +229,14 @@ namespace Knight_Moves
 
             // The light turns back to lime in every outcome, including cancel and error.
             this.EllipseTrafficLight.Fill = m_brushLime;
+
+            // IsBusy is already false here, so a pending Reset or Main Menu now goes through.
+            if (m_PendingAction != null)
+            {
+                Action pendingAction = m_PendingAction;
+                m_PendingAction = null;
+                pendingAction();
+            }
         }
 
         /// <summary>
@@ -238,21 +251,9 @@ namespace Knight_Moves
                 m_BackGroundWorkerThread.CancelAsync();
             }
 
-            DateTime PreviousTime = DateTime.Now;
-            // This blocks the UI thread for about 3 seconds at most. Diff.Seconds only passes 2
-            // once the elapsed time reaches 3 seconds.
-            while (m_BackGroundWorkerThread.IsBusy == true)
-            {
-                // IsBusy is cleared only after RunWorkerCompleted runs on the UI thread, so the
-                // worker can still read as busy after this wait.
-                Thread.Sleep(200);
-                TimeSpan Diff = DateTime.Now.Subtract(PreviousTime);
-                if (Diff.Seconds > 2)
-                    break;
-            }
-
-            // True means the worker is still running, and callers then show the busy message
-            // instead of going on.
+            // IsBusy is cleared only when RunWorkerCompleted runs on the UI thread, so waiting
+            // here would block it. True means the worker is still running, and callers then show
+            // the busy message and leave their action to RunWorkerCompleted.
             return (m_BackGroundWorkerThread.IsBusy);
         }
 
@@ -310,6 +311,7 @@ namespace Knight_Moves
             else
             {
                 this.txtMessage.Text = Constants.THREAD_BUSY_MESSAGE;
+                m_PendingAction = Reset;
             }
         }
     }
