@@ -140,7 +140,7 @@ namespace Knight_Moves
             if ((bForceSend == true) || ts.Seconds > ComputerMoves.PROGRESSREPORTTIMER)
             {
                 // Send The Counter So Far
-                worker.ReportProgress((m_nProgressReport.m_nStackKnightPassageSoFar.Count / Constants.SIZEOFBOARD()), m_nProgressReport.ProvideCopyAndNextValidMoves());
+                worker.ReportProgress((m_nProgressReport.m_nStackKnightPassageSoFar.Count * 100 / Constants.SIZEOFBOARD()), m_nProgressReport.ProvideCopyAndNextValidMoves());
 
                 LastProgressReportTime = DateTime.Now;
             }
