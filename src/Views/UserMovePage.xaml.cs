@@ -46,8 +46,8 @@ namespace Knight_Moves
 
         private void PhoneApplicationPage_Loaded(Object sender, RoutedEventArgs e)
         {
-            // Loaded fires again on returning to this page; the board is built only once so the
-            // game in progress survives.
+            // Loaded fires again on returning to this page; the board and the timer are set up
+            // only once so the game in progress and its clock survive.
             if (!m_bPageLoaded)
             {
                 m_bPageLoaded = true;
@@ -55,10 +55,9 @@ namespace Knight_Moves
                 CreateGridPattern(grfChessBoard);
                 DisplayChessBoard(grfChessBoard);
                 DisplayStartMessage();
+                StopTimer();
+                ResetTimerDisplay();
             }
-
-            StopTimer();
-            ResetTimerDisplay();
         }
 
         private void grfChessBoard_Tap(Object sender, GestureEventArgs e)
