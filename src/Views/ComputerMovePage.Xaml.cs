@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Microsoft.Phone.Controls;
 using System.Windows.Media;
 using System.ComponentModel;
-using System.Threading;
 using System.Windows.Input;
 using System.Windows.Navigation;
 
