@@ -43,55 +43,55 @@ namespace Knight_Moves
 
         public static int SIZEOFONESIDE()
         {
-            int nTrials = 8;
+            int nSide = 8;
 
             // SIZEOFONESIDE falls back to 8 for any other board size, to match SIZEOFBOARD.
             switch (KnightDataStorage.KnightStore.BoardSize)
             {
                 case EnumBoardSize.EightByEight:
-                    nTrials = 8;
+                    nSide = 8;
                     break;
 
                 case EnumBoardSize.FiveByFive:
-                    nTrials = 5;
+                    nSide = 5;
                     break;
 
                 case EnumBoardSize.SixBySix:
-                    nTrials = 6;
+                    nSide = 6;
                     break;
 
                 case EnumBoardSize.SevenBySeven:
-                    nTrials = 7;
+                    nSide = 7;
                     break;
             }
 
-            return (nTrials);
+            return (nSide);
         }
 
         public static int SIZEOFBOARD()
         {
-            int nTrials = 64;
+            int nCells = 64;
 
             switch (KnightDataStorage.KnightStore.BoardSize)
             {
                 case EnumBoardSize.EightByEight:
-                    nTrials = 64;
+                    nCells = 64;
                     break;
 
                 case EnumBoardSize.FiveByFive:
-                    nTrials = 25;
+                    nCells = 25;
                     break;
 
                 case EnumBoardSize.SixBySix:
-                    nTrials = 36;
+                    nCells = 36;
                     break;
 
                 case EnumBoardSize.SevenBySeven:
-                    nTrials = 49;
+                    nCells = 49;
                     break;
             }
 
-            return (nTrials);
+            return (nCells);
         }
 
         public static void FindOutTheNextLegalPositions(Stack<int> nStackTempLogicalmoves,
