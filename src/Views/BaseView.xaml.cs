@@ -307,9 +307,9 @@ namespace Knight_Moves
             }
         }
 
-        private void LogTimeTaken(long p, string p_2)
+        private void LogTimeTaken(long nTimeTaken, string strMessage)
         {
-            p_2 = p_2.PadRight(40);
+            strMessage = strMessage.PadRight(40);
         }
     }
 
