@@ -168,7 +168,7 @@ namespace Knight_Moves
             // Children with no onward moves are dropped, and the rest sort by fewest exits first,
             // which is Warnsdorff's rule.
             var nFinalValue = (from entry in nHashDepthOfChildren where entry.Value != 0 orderby entry.Value select entry.Key);
-            nOrderedQueue = nFinalValue.ToList<int>().ToArray();
+            nOrderedQueue = nFinalValue.ToArray();
             
             return (nOrderedQueue);
         }
