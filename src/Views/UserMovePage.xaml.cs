@@ -229,7 +229,6 @@ namespace Knight_Moves
         }
         private void DumpVisualTree(DependencyObject parent, int indent)
         {
-            string logData = String.Empty;
             string output = String.Format("{0}{1}", new string(' ', 4 * indent), parent.GetType().Name);
             int childCount = VisualTreeHelper.GetChildrenCount(parent);
             for (int x = 0; x < childCount; x++)
