@@ -13,7 +13,7 @@ namespace Knight_Moves
         private bool m_SaveGame = false;
         private EnumPlayerMode m_playerMode;
         private System.TimeSpan m_TimeSpan = new System.TimeSpan();
-        private System.Collections.ObjectModel.ObservableCollection<int> m_ChessMoves = new System.Collections.ObjectModel.ObservableCollection<int>();
+        private ObservableCollection<int> m_ChessMoves = new ObservableCollection<int>();
         private long m_InnerTimeSpanTicks;
 
         #endregion

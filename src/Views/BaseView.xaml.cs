@@ -33,7 +33,7 @@ namespace Knight_Moves
                         m_StyleBlue,
                         m_StyleNotAllowed5X5,
                         m_StyleNotAllowed7X7;
-        public System.Windows.Media.LinearGradientBrush m_brushLime, m_brushRed;
+        public LinearGradientBrush m_brushLime, m_brushRed;
 
         /// <summary>
         /// Runs its body only once per page, so the worker's handlers are attached a single time.
@@ -49,8 +49,8 @@ namespace Knight_Moves
                 m_StyleDarkGray = (Style)Application.Current.Resources["ButtonStyle_DarkGray"];
                 m_StyleBlue = (Style)Application.Current.Resources["ButtonStyle_Blue"];
 
-                m_brushLime = (System.Windows.Media.LinearGradientBrush)Application.Current.Resources["Brush_LimeGreenFill"];
-                m_brushRed = (System.Windows.Media.LinearGradientBrush)Application.Current.Resources["Brush_RedGradientFill"];
+                m_brushLime = (LinearGradientBrush)Application.Current.Resources["Brush_LimeGreenFill"];
+                m_brushRed = (LinearGradientBrush)Application.Current.Resources["Brush_RedGradientFill"];
 
                 m_StyleNotAllowed5X5 = (Style)Application.Current.Resources["ButtonStyle_NotAllowed5X5"];
                 m_StyleNotAllowed7X7 = (Style)Application.Current.Resources["ButtonStyle_NotAllowed7X7"];
